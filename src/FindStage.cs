@@ -1,0 +1,84 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns the guide arrow toward the level target with a fixed yaw offset for each level.
+/// </summary>
+public class FindStage : MonoBehaviour {
+	public static Transform target;
+	void Update () {
+
+		if (target == null) {
+			return;
+		}
+		// This is the angle between the two position vectors measured from the world origin, not a
+		// bearing. The per-level offsets tune it for each map.
+		float angel = Vector3.Angle (target.position, transform.position);
+		// A level with no case, such as 25, keeps the arrow's last rotation.
+		switch (GameUI.LevelPlay) {
+		case 1:
+			transform.eulerAngles = new Vector3 (0, angel + 90, 0);
+			break;
+		case 4:
+			transform.eulerAngles = new Vector3 (0, angel - 90, 0);
+			break;
+		case 5:
+			transform.eulerAngles = new Vector3 (0, angel + 90, 0);
+			break;
+		case 7:
+			transform.eulerAngles = new Vector3 (0, angel + 160, 0);
+			break;
+		case 8:
+			transform.eulerAngles = new Vector3 (0, angel + 140, 0);
+			break;
+		case 9:
+			transform.eulerAngles = new Vector3 (0, angel + 20, 0);
+			break;
+		case 10:
+			transform.eulerAngles = new Vector3 (0, angel + 210, 0);
+			break;
+		case 11:
+			transform.eulerAngles = new Vector3 (0, angel + 80, 0);
+			break;
+		case 12:
+			transform.eulerAngles = new Vector3 (0, angel + 180, 0);
+			break;
+		case 13:
+			transform.eulerAngles = new Vector3 (0, angel -220, 0);
+			break;
+		case 14:
+			transform.eulerAngles = new Vector3 (0, angel + 100, 0);
+			break;
+		case 15:
+		case 16:
+			transform.eulerAngles = new Vector3 (0, angel +70, 0);
+			break;
+		case 17:
+			transform.eulerAngles = new Vector3 (0, angel + 130, 0);
+			break;
+		case 20:
+			transform.eulerAngles = new Vector3 (0, angel - 20, 0);
+			break;
+		case 22:
+			transform.eulerAngles = new Vector3 (0, angel - 100, 0);
+			break;
+		case 23:
+			transform.eulerAngles = new Vector3 (0, angel + 60, 0);
+			break;
+        case 21:
+            transform.eulerAngles = new Vector3(0, angel + 80, 0);
+            break;
+        case 2:
+        case 3:
+        case 6:
+        case 18:
+        case 19:
+        case 24:
+            transform.eulerAngles = new Vector3(0, angel, 0);
+            break;
+        }
+
+	}
+	public static void init(int level){
+		target = GameObject.Find ("target"+level+"/target").transform;
+	}
+}
