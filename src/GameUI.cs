@@ -192,6 +192,7 @@ public class GameUI : MonoBehaviour
 
 		void Awake ()
 		{
+				UnityFacade.instance().init();
 				// Awake looks up children by fixed hierarchy paths; renaming any of these objects
 				// makes Find return null and throws on first use.
 				Transform tmp = transform.Find ("GameUI");
@@ -415,7 +416,7 @@ public class GameUI : MonoBehaviour
 								}
 						} else if (accFlag) {
 								// When BackWard.BACK_FOR is set, the car is forced into gear 0 and
-								// creeps forward at accel 0.05.
+								// creeps backward at accel 0.05.
 								if (BackWard.BACK_FOR) {
 										player.currentGear = 0;
 										if (player.currentGear == 0) {
