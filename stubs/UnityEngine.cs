@@ -139,9 +139,11 @@ namespace UnityEngine
         /// <summary>Calls the method on each component that has it, with value where it takes one.</summary>
         public void SendMessage(string methodName, object value = null)
         {
-            if (!EngineLoop.Send(components, methodName, value))
+            if (!receive(methodName, value))
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
+
+        internal bool receive(string methodName, object value) => EngineLoop.Send(components, methodName, value);
 
         /// <summary>An active object by a '/' path from a root object, or null.</summary>
         public static GameObject Find(string path)
@@ -449,8 +451,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Length; j++)
                     if (boxes[i].bounds.Intersects(boxes[j].bounds) && now.Add((boxes[i], boxes[j])) && !touching.Contains((boxes[i], boxes[j])))
                     {
-                        Send(boxes[i].gameObject, "OnCollisionEnter", new Collision { collider = boxes[j] });
-                        Send(boxes[j].gameObject, "OnCollisionEnter", new Collision { collider = boxes[i] });
+                        boxes[i].gameObject.receive("OnCollisionEnter", new Collision { collider = boxes[j] });
+                        boxes[j].gameObject.receive("OnCollisionEnter", new Collision { collider = boxes[i] });
                     }
             touching = now;
 
@@ -467,9 +469,6 @@ namespace UnityEngine
         }
 
         private static bool runs(Component c) => c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
-
-        private static void Send(GameObject target, string method, object value) =>
-            Send(components.Where(c => c.gameObject == target).ToList(), method, value);
 
         internal static bool Send(List<Component> receivers, string method, object value)
         {
