@@ -26,8 +26,8 @@ public class CheckCar : MonoBehaviour
             }
     }
 
-    bool checkFlag = false;
-    float checkTime;
+    static bool checkFlag = false;
+    static float checkTime;
     /// <summary>
     /// The car is parked when it is within HalfSize of the target and both opposite corners of its
     /// bounds lie inside the bay's box. The corners take the bay's centre height, so only x and z
@@ -94,9 +94,12 @@ public class CheckCar : MonoBehaviour
     }
     public static void init(int level)
     {
-        // Needs an object named "target{level}" with a child named "target", for example
-        // "target3/target". If it is missing, Find returns null and .transform throws.
-        target = GameObject.Find("target" + level + "/target").transform;
+        // Needs the bay GameUI.Awake found as "target{level}", with a child named "target", for
+        // example "target3/target". If it is missing, .transform throws.
+        target = GameUI.targets[level].transform.Find("target");
+        // Each start waits for a new three-second hold.
+        checkFlag = true;
+        checkTime = Time.realtimeSinceStartup;
     }
     void Update()
     {
@@ -129,12 +132,12 @@ public class CheckCar : MonoBehaviour
             else if (!GameUI.rFlag || GameUI.accFlag)
             {
 
-                // Leaving that state within three seconds makes the next entry restart the timer.
-                // Otherwise the bay is checked every frame.
+                // Leaving that state within three seconds leaves the bay unchecked and makes the
+                // next entry restart the timer. After a full hold the bay is checked every frame.
                 if ((Time.realtimeSinceStartup - checkTime) < 3)
                 {
                     checkFlag = true;
-                    checkTime = 0;
+                    checkTime = Time.realtimeSinceStartup;
 
                 }
                 else

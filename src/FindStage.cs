@@ -79,6 +79,6 @@ public class FindStage : MonoBehaviour {
 
 	}
 	public static void init(int level){
-		target = GameObject.Find ("target"+level+"/target").transform;
+		target = GameUI.targets[level].transform.Find ("target");
 	}
 }

@@ -111,6 +111,8 @@ public class GameUI : MonoBehaviour
 		//是否换页
 		public bool CHANGE = false;
 		public static Vector3 StartPosition = Vector3.zero;
+		// The 24 level bays, found in Awake while all are active, so that a hidden one is still found.
+		public static GameObject[] targets = new GameObject[25];
 		//失败
 		public static bool failed = false;
 		//开启音乐
@@ -233,6 +235,8 @@ public class GameUI : MonoBehaviour
 				// PlayData must be initialised before any screen reads PlayData.level, for example
 				// ShowStage.
 				PlayData.Init();
+				for (int i = 1; i <= 24; i++)
+						targets [i] = GameObject.Find ("target" + i.ToString ());
 				ShowMain ();
 				
 		}
@@ -1002,13 +1006,11 @@ public class GameUI : MonoBehaviour
       
 		public void HideTarget() {
 			
-			// GameObject.Find returns active objects only, so a target that was deactivated
-			// earlier returns null here.
 			for (int i = 1; i <= 24; i ++) {
 				if (i == LevelPlay){
-					GameObject.Find("target" + i.ToString()).SetActive(true);
+					targets[i].SetActive(true);
 				} else{
-					GameObject.Find("target" + i.ToString()).SetActive(false);
+					targets[i].SetActive(false);
 				}
 			}
 		}

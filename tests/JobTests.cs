@@ -187,7 +187,9 @@ public class JobTests
     public void ParkingInTheBayWinsAndSavesTheNextLevel()
     {
         string prefs = Game.NewPrefs();
-        string show = Game.Shows(Game.Run(Game.Level1 + "frames 150\nsend UI OnAccDown\nframes 150\nshow\n", prefs))[0];
+        string[] shows = Game.Shows(Game.Run("frames 150\n" + Game.Level1 + "send UI OnAccDown\nframes 34\nsend UI OnAccUp\nsend UI OnBrakeDown\nframes 145\nshow\nframes 10\nshow\n", prefs));
+        Assert.Equal("2", Game.Figure(shows[0], "state"));
+        string show = shows[1];
         Assert.Equal("10", Game.Figure(show, "state"));
         Assert.Contains("\nUI/SuccessForm\n", show);
         Assert.Equal("2", Game.Figure(show, "unlocked"));
@@ -198,9 +200,9 @@ public class JobTests
     public void AfterALevelEachButtonGoesOn()
     {
         string[] shows = Game.Shows(Game.Run(Game.Level1 + """
-            frames 150
             move Car 0 0.5 40
-            frames 2
+            send UI OnBrakeDown
+            frames 155
             send UI Next
             frames 1
             show
@@ -335,7 +337,7 @@ public class JobTests
     public void ProgressIsReadBackOnTheNextRun()
     {
         string prefs = Game.NewPrefs();
-        Game.Run(Game.Level1 + "frames 150\nmove Car 0 0.5 40\nframes 2\n", prefs);
+        Game.Run(Game.Level1 + "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\n", prefs);
         string show = Game.Shows(Game.Run("frames 1\nsend UI OnPlayClick\nshow\n", prefs))[0];
         Assert.Equal("2", Game.Figure(show, "unlocked"));
         Assert.Contains("/button01/Label \"2\" green", show);
@@ -344,10 +346,12 @@ public class JobTests
     [Fact]
     public void HideTargetKeepsOnlyThisLevelsTarget()
     {
-        string output = Game.Run("frames 1\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button1/button01\nframes 1\nsend UI HideTarget\n"
-            + string.Concat(Enumerable.Range(1, 24).Select(i => "where target" + i + "\n")), Game.NewPrefs("level=2"));
+        string hide = "send UI HideTarget\n" + string.Concat(Enumerable.Range(1, 24).Select(i => "where target" + i + "\n"));
+        string output = Game.Run("frames 1\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button1/button01\nframes 1\n" + hide
+            + "send UI OnBackToMain\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button1/button00\nframes 1\nshow\n" + hide, Game.NewPrefs("level=2"));
         string[] active = Regex.Matches(output, @"where (target\d+) .*active=True").Select(m => m.Groups[1].Value).ToArray();
-        Assert.Equal(new[] { "target2" }, active);
-        Assert.Equal(23, Game.Count(output, "active=False"));
+        Assert.Equal(new[] { "target2", "target1" }, active);
+        Assert.Equal(46, Game.Count(output, "active=False"));
+        Assert.Equal("2", Game.Figure(Game.Shows(output)[0], "state"));
     }
 }

@@ -8,29 +8,37 @@ public class RuleTests
     const string Level = "send UI OnBackToMain\nsend UI OnPlayClick\nsend UI changeStageLevel\nsend UI stageLevel UI/stage/button1/button{0}\nframes 1\n";
 
     [Fact]
-    public void ACarParksOnlyFullyInsideAndFacingTheLevelsWay()
+    public void ACarParksOnlyAfterAFullHoldFullyInsideAndFacingTheLevelsWay()
     {
+        string park = "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\nshow\n";
         string[] shows = Game.Shows(Game.Run("frames 150\n" + string.Format(Level, "00") + """
-            move Car 0 0.5 42.5
+            move Car 0 0.5 40
+            send UI OnBrakeDown
+            frames 100
+            send UI OnBrakeUp
             frames 5
+            show
+            move Car 0 0.5 42.5
+            send UI OnBrakeDown
+            frames 155
             show
             move Car 0 0.5 40
             frames 2
             show
 
-            """ + string.Format(Level, "01") + "move Car 0 0.5 40\nframes 5\nshow\n"
-            + string.Format(Level, "10") + "move Car 0 0.5 40\nframes 2\nshow\n", Game.NewPrefs("level=24")));
+            """ + string.Format(Level, "01") + park + string.Format(Level, "10") + park, Game.NewPrefs("level=24")));
         Assert.Equal("2", Game.Figure(shows[0], "state"));
-        Assert.Equal("10", Game.Figure(shows[1], "state"));
-        Assert.Equal("2", Game.Figure(shows[2], "state"));
-        Assert.Equal("11", Game.Figure(shows[3], "level"));
-        Assert.Equal("10", Game.Figure(shows[3], "state"));
+        Assert.Equal("2", Game.Figure(shows[1], "state"));
+        Assert.Equal("10", Game.Figure(shows[2], "state"));
+        Assert.Equal("2", Game.Figure(shows[3], "state"));
+        Assert.Equal("11", Game.Figure(shows[4], "level"));
+        Assert.Equal("10", Game.Figure(shows[4], "state"));
     }
 
     [Fact]
     public void OnlyTheNewestLevelUnlocksTheNextUpTo24()
     {
-        string win = "frames 150\nmove Car 0 0.5 40\nframes 2\nshow\nsend UI Next\nframes 1\nshow\n";
+        string win = "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\nshow\nsend UI Next\nframes 1\nshow\n";
         string[] older = Game.Shows(Game.Run(Game.Level1 + win, Game.NewPrefs("level=3")));
         Assert.Equal("3", Game.Figure(older[0], "unlocked"));
         string[] last = Game.Shows(Game.Run("frames 1\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button2/button11\nframes 1\n" + win, Game.NewPrefs("level=24")));
