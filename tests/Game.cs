@@ -12,6 +12,8 @@ static class Game
 {
     // From the first frame to level 1 in play.
     public const string Level1 = "frames 1\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button1/button00\nframes 1\n";
+    // From a level in play to parked: the car put in the bay and the brake held past the 3 s hold.
+    public const string Park = "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\n";
 
     public static string NewPrefs(string saved = null)
     {

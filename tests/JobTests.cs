@@ -199,10 +199,7 @@ public class JobTests
     [Fact]
     public void AfterALevelEachButtonGoesOn()
     {
-        string[] shows = Game.Shows(Game.Run(Game.Level1 + """
-            move Car 0 0.5 40
-            send UI OnBrakeDown
-            frames 155
+        string[] shows = Game.Shows(Game.Run(Game.Level1 + Game.Park + """
             send UI Next
             frames 1
             show
@@ -337,7 +334,7 @@ public class JobTests
     public void ProgressIsReadBackOnTheNextRun()
     {
         string prefs = Game.NewPrefs();
-        Game.Run(Game.Level1 + "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\n", prefs);
+        Game.Run(Game.Level1 + Game.Park, prefs);
         string show = Game.Shows(Game.Run("frames 1\nsend UI OnPlayClick\nshow\n", prefs))[0];
         Assert.Equal("2", Game.Figure(show, "unlocked"));
         Assert.Contains("/button01/Label \"2\" green", show);

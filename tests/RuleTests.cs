@@ -10,7 +10,7 @@ public class RuleTests
     [Fact]
     public void ACarParksOnlyAfterAFullHoldFullyInsideAndFacingTheLevelsWay()
     {
-        string park = "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\nshow\n";
+        string park = Game.Park + "show\n";
         string[] shows = Game.Shows(Game.Run("frames 150\n" + string.Format(Level, "00") + """
             move Car 0 0.5 40
             send UI OnBrakeDown
@@ -38,7 +38,7 @@ public class RuleTests
     [Fact]
     public void OnlyTheNewestLevelUnlocksTheNextUpTo24()
     {
-        string win = "move Car 0 0.5 40\nsend UI OnBrakeDown\nframes 155\nshow\nsend UI Next\nframes 1\nshow\n";
+        string win = Game.Park + "show\nsend UI Next\nframes 1\nshow\n";
         string[] older = Game.Shows(Game.Run(Game.Level1 + win, Game.NewPrefs("level=3")));
         Assert.Equal("3", Game.Figure(older[0], "unlocked"));
         string[] last = Game.Shows(Game.Run("frames 1\nsend UI OnPlayClick\nsend UI stageLevel UI/stage/button2/button11\nframes 1\n" + win, Game.NewPrefs("level=24")));
