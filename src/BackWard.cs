@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class BackWard : MonoBehaviour {
@@ -35,8 +34,6 @@ public class BackWard : MonoBehaviour {
 					
 		}
 	}
-	
-	static Dictionary<string, int> bk;
 	
 		void Update()
 		{
