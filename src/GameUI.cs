@@ -222,16 +222,14 @@ public class GameUI : MonoBehaviour
 				playBtn = tmp.Find ("Play");
 				moreBtn = tmp.Find ("More");
 				
-				// Slots follow the POS_ constants: 0 pause, 1 menu, 4 brake, 5 acc, 8 play, 9
-				// more. Slots 2, 3, 6 and 7 stay zero. The pause tweens read these slots to return
-				// the buttons to their resting places.
-				originPosition [0] = pauseBtn.localPosition;
-				originPosition [4] = brakeBtn.localPosition;
-				originPosition [5] = accBtn.localPosition;
-				originPosition [5] = accBtn.localPosition;
-				originPosition [1] = menuBtn.localPosition;
-				originPosition [8] = playBtn.localPosition;
-				originPosition [9] = moreBtn.localPosition;
+				// The restart, resume, left and right slots stay zero. The pause tweens read these
+				// slots to return the buttons to their resting places.
+				originPosition [POS_PAUSE] = pauseBtn.localPosition;
+				originPosition [POS_BRAKE] = brakeBtn.localPosition;
+				originPosition [POS_ACC] = accBtn.localPosition;
+				originPosition [POS_MENU] = menuBtn.localPosition;
+				originPosition [POS_PLAY] = playBtn.localPosition;
+				originPosition [POS_MORE] = moreBtn.localPosition;
 				// PlayData must be initialised before any screen reads PlayData.level, for example
 				// ShowStage.
 				PlayData.Init();
@@ -532,7 +530,7 @@ public class GameUI : MonoBehaviour
 		public void OnMenuClick ()
 		{
 				Stop();
-				state = 0;	
+				state = ST_MAIN;	
 		}
 		
 	/// <summary>
@@ -824,12 +822,12 @@ public class GameUI : MonoBehaviour
 		void ShowPause ()
 		{	
 		player.isPause = true;
-		GoKitLite.instance.localPositionTo (menuBtn, 0.7f, new Vector3 (0, originPosition [1].y, originPosition [1].z), 0, GoKitLiteEasing.Back.EaseOut, false);
+		GoKitLite.instance.localPositionTo (menuBtn, 0.7f, new Vector3 (0, originPosition [POS_MENU].y, originPosition [POS_MENU].z), 0, GoKitLiteEasing.Back.EaseOut, false);
 		// Moving each button by twice its own y pushes it to the mirrored offset; for example, y =
 		// 300 moves to y = 900, off screen.
-		GoKitLite.instance.localPositionTo (pauseBtn, 0.7f, originPosition [0] + new Vector3(0,originPosition [0].y*2,0), 0, null, false);
-		GoKitLite.instance.localPositionTo (brakeBtn, 0.7f, originPosition [4] + new Vector3(0,originPosition [4].y*2,0), 0, null, false);
-		GoKitLite.instance.localPositionTo (accBtn, 0.7f, originPosition [5] + new Vector3(0,originPosition [5].y*2,0), 0, null, false);
+		GoKitLite.instance.localPositionTo (pauseBtn, 0.7f, originPosition [POS_PAUSE] + new Vector3(0,originPosition [POS_PAUSE].y*2,0), 0, null, false);
+		GoKitLite.instance.localPositionTo (brakeBtn, 0.7f, originPosition [POS_BRAKE] + new Vector3(0,originPosition [POS_BRAKE].y*2,0), 0, null, false);
+		GoKitLite.instance.localPositionTo (accBtn, 0.7f, originPosition [POS_ACC] + new Vector3(0,originPosition [POS_ACC].y*2,0), 0, null, false);
 		Action.gameObject.SetActive (false);
 		Ward.gameObject.SetActive (false);
 		Life.gameObject.SetActive(false);
@@ -842,10 +840,10 @@ public class GameUI : MonoBehaviour
 		// slide-back.
 		GoKitLite.instance.stopAllTweens(true);
 		player.isPause = false;
-		GoKitLite.instance.localPositionTo (menuBtn, 0.5f, originPosition [1], 0, GoKitLiteEasing.Back.EaseOut, false);
-		GoKitLite.instance.localPositionTo (pauseBtn, 0.5f, originPosition [0], 0, null, false);
-		GoKitLite.instance.localPositionTo (brakeBtn, 0.5f, originPosition [4], 0, null, false);
-		GoKitLite.instance.localPositionTo (accBtn, 0.5f, originPosition [5], 0, null, false);
+		GoKitLite.instance.localPositionTo (menuBtn, 0.5f, originPosition [POS_MENU], 0, GoKitLiteEasing.Back.EaseOut, false);
+		GoKitLite.instance.localPositionTo (pauseBtn, 0.5f, originPosition [POS_PAUSE], 0, null, false);
+		GoKitLite.instance.localPositionTo (brakeBtn, 0.5f, originPosition [POS_BRAKE], 0, null, false);
+		GoKitLite.instance.localPositionTo (accBtn, 0.5f, originPosition [POS_ACC], 0, null, false);
 		transform.Find ("GameUI").gameObject.SetActive (true);
 		Action.gameObject.SetActive (true);
 		Ward.gameObject.SetActive (true);
@@ -881,11 +879,11 @@ public class GameUI : MonoBehaviour
 				UnityFacade.instance ().showBanner (UnityFacade.BannerPos.Middle_Top);
 				player.isPause = true;
 				Transform tmp = transform.Find ("MainDlg");
-				Vector3 vec = originPosition [8];
+				Vector3 vec = originPosition [POS_PLAY];
 				// The play button starts at x = -900 and slides in to its resting position.
 				vec.x = -900;
 				playBtn.localPosition = vec;
-				GoKitLite.instance.localPositionTo (playBtn, 0.5f, originPosition [8], 0, GoKitLiteEasing.Back.EaseOut, false);
+				GoKitLite.instance.localPositionTo (playBtn, 0.5f, originPosition [POS_PLAY], 0, GoKitLiteEasing.Back.EaseOut, false);
 				tmp.gameObject.SetActive (true);
 				transform.Find ("GameUI").gameObject.SetActive (false);
 				Action.localEulerAngles = Vector3.zero;
@@ -894,9 +892,8 @@ public class GameUI : MonoBehaviour
 		void HideMain ()
 		{
 		GoKitLite.instance.stopAllTweens(false);
-		Vector3 vec = originPosition [8];
+		Vector3 vec = originPosition [POS_PLAY];
 		vec.x = 900;
-		Transform tmp = transform.Find ("MainDlg");
 		GoKitLite.instance.localPositionTo (playBtn, 0.5f, vec, 0, GoKitLiteEasing.Back.EaseIn, false);
 		transform.Find ("MainDlg").gameObject.SetActive (false);
 		}
