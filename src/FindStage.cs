@@ -12,60 +12,60 @@ public class FindStage : MonoBehaviour {
 		}
 		// This is the angle between the two position vectors measured from the world origin, not a
 		// bearing. The per-level offsets tune it for each map.
-		float angel = Vector3.Angle (target.position, transform.position);
+		float angle = Vector3.Angle (target.position, transform.position);
 		// A level with no case, such as 25, keeps the arrow's last rotation.
 		switch (GameUI.LevelPlay) {
 		case 1:
-			transform.eulerAngles = new Vector3 (0, angel + 90, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 90, 0);
 			break;
 		case 4:
-			transform.eulerAngles = new Vector3 (0, angel - 90, 0);
+			transform.eulerAngles = new Vector3 (0, angle - 90, 0);
 			break;
 		case 5:
-			transform.eulerAngles = new Vector3 (0, angel + 90, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 90, 0);
 			break;
 		case 7:
-			transform.eulerAngles = new Vector3 (0, angel + 160, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 160, 0);
 			break;
 		case 8:
-			transform.eulerAngles = new Vector3 (0, angel + 140, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 140, 0);
 			break;
 		case 9:
-			transform.eulerAngles = new Vector3 (0, angel + 20, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 20, 0);
 			break;
 		case 10:
-			transform.eulerAngles = new Vector3 (0, angel + 210, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 210, 0);
 			break;
 		case 11:
-			transform.eulerAngles = new Vector3 (0, angel + 80, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 80, 0);
 			break;
 		case 12:
-			transform.eulerAngles = new Vector3 (0, angel + 180, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 180, 0);
 			break;
 		case 13:
-			transform.eulerAngles = new Vector3 (0, angel -220, 0);
+			transform.eulerAngles = new Vector3 (0, angle -220, 0);
 			break;
 		case 14:
-			transform.eulerAngles = new Vector3 (0, angel + 100, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 100, 0);
 			break;
 		case 15:
 		case 16:
-			transform.eulerAngles = new Vector3 (0, angel +70, 0);
+			transform.eulerAngles = new Vector3 (0, angle +70, 0);
 			break;
 		case 17:
-			transform.eulerAngles = new Vector3 (0, angel + 130, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 130, 0);
 			break;
 		case 20:
-			transform.eulerAngles = new Vector3 (0, angel - 20, 0);
+			transform.eulerAngles = new Vector3 (0, angle - 20, 0);
 			break;
 		case 22:
-			transform.eulerAngles = new Vector3 (0, angel - 100, 0);
+			transform.eulerAngles = new Vector3 (0, angle - 100, 0);
 			break;
 		case 23:
-			transform.eulerAngles = new Vector3 (0, angel + 60, 0);
+			transform.eulerAngles = new Vector3 (0, angle + 60, 0);
 			break;
         case 21:
-            transform.eulerAngles = new Vector3(0, angel + 80, 0);
+            transform.eulerAngles = new Vector3(0, angle + 80, 0);
             break;
         case 2:
         case 3:
@@ -73,7 +73,7 @@ public class FindStage : MonoBehaviour {
         case 18:
         case 19:
         case 24:
-            transform.eulerAngles = new Vector3(0, angel, 0);
+            transform.eulerAngles = new Vector3(0, angle, 0);
             break;
         }
 
