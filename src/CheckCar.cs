@@ -57,10 +57,6 @@ public class CheckCar : MonoBehaviour
             }
             if (flag)
             {
-                // This angle is worked out but never read; only the dot product below decides
-                // facing.
-                float targetAngel = (360 - target.Find("Arrow").eulerAngles.y);
-                targetAngel = targetAngel > 0 ? targetAngel : -targetAngel;
                 // In levels 11 and 18 the car must face the same way as the bay's arrow. In every
                 // other level it must face against it.
                 if (GameUI.LevelPlay == 11|| GameUI.LevelPlay == 18)

@@ -71,7 +71,7 @@ public class GameLogic : MonoBehaviour
         hardDuration = Random.Range(hardTime * 0.5f, hardTime);
 
         // Stage length grows by 200 for each level, for example level 3 gives 3600 units.
-        player.remainDis = (int)(3000 + hardLevel * 200);
+        player.remainDis = 3000 + hardLevel * 200;
         player.targetPos = player.transform.position.z + player.remainDis;
     }
 
