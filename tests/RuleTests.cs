@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that play rests on.</summary>
 public class RuleTests
 {
     // Levels 1, 2 and 11 from the stage screen with every level open; in the example every bay lies

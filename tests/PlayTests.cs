@@ -3,8 +3,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>One test for each job of shared/JOBS.md, run through the example as a player runs it.</summary>
-public class JobTests
+/// <summary>One test for each thing a player does, run through the example as a player runs it.</summary>
+public class PlayTests
 {
     [Fact]
     public void StartsOnTheMainMenu()
